@@ -145,6 +145,9 @@ public class CarController : MonoBehaviour {
         // Looping idle sound starts 2 seconds after load; the gas handling later raises or lowers
         // its pitch to act as engine revs.
         carIdle_audio.PlayDelayed(2);
+        // The engine starts with the level, so the horn works from the start.
+        StartTheCar = true;
+        EngineStart = false;
 
         raceUp_audio = transform.gameObject.AddComponent<AudioSource>();
         raceUp_audio.clip = sound_raceUp;
