@@ -18,7 +18,8 @@ namespace UnityEngine {
 		public static Action<int> levelLoader;
 
 		public static void Reset() {
-			scene.Clear(); routines.Clear(); destroys.Clear();
+			scene.ToList().ForEach(Kill);
+			routines.Clear(); destroys.Clear();
 			Time.time = Time.timeSinceLevelLoad = 0; Time.timeScale = 1;
 			Input.mouseHeld = Input.wasHeld = false; Input.touches = new Touch[0];
 		}
