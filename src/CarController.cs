@@ -270,6 +270,12 @@ public class CarController : MonoBehaviour {
                         }
                     }
                 }
+                // Releasing the button anywhere, not only over a pad, drops both pedals.
+                if (Input.GetMouseButtonUp(0))
+                {
+                    apply_brakes = false;
+                    apply_gas = false;
+                }
                 // The pitch rises by 0.01 per frame while gas is held, up to about 1.41, and falls
                 // by 0.02 per frame once released until it reaches 1.
                 if(touchDown)

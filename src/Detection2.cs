@@ -62,8 +62,8 @@ public class Detection2 : MonoBehaviour {
 		else
 		{
 			GameObject.FindGameObjectWithTag("UIlayer").SetActive(false);
-			Gate.animation["Gate"].speed = 1;
-			// The clip time is set to its end and its speed stays 1.
+			Gate.animation["Gate"].speed = -1;
+			// The clip starts at its end and plays backwards.
 			Gate.animation["Gate"].time = Gate.animation["Gate"].length;
             Gate.animation.Play();
 
