@@ -46,7 +46,7 @@ public class CarController : MonoBehaviour {
 	private bool reachedMaxRotation = false;
 	private bool isMouseUp = false;
 	
-	private int platform; 	
+	private RuntimePlatform platform; 	
 	private RaycastHit hitt;	
 	public int i;	
 	private RaycastHit hit,hit2;
@@ -101,7 +101,7 @@ public class CarController : MonoBehaviour {
 		
 		apply_gas = false;        
         apply_brakes = false;
-        platform=(int)Application.platform;
+        platform=Application.platform;
 
         carscript = (CarController)transform.GetComponent("CarController");
 						
@@ -130,7 +130,7 @@ public class CarController : MonoBehaviour {
         // the divider infinite.
         divider = 270f/PlayerPrefs.GetInt("steer",15);
         
-        isFourWheelDrive =(PlayerPrefs.GetInt("fourwheeldrive")==1)?true:false;
+        isFourWheelDrive =PlayerPrefs.GetInt("fourwheeldrive")==1;
         
         handleTexture = (Texture2D)Resources.Load("handle",typeof(Texture2D));
         
@@ -206,7 +206,7 @@ public class CarController : MonoBehaviour {
             // branch below does this instead.
             if (Input.touchCount == 0)
             {
-                if (platform == (int)RuntimePlatform.Android | platform == (int)RuntimePlatform.IPhonePlayer )
+                if (platform == RuntimePlatform.Android | platform == RuntimePlatform.IPhonePlayer )
                 {
                     power = 0;
                     brake = 0;
@@ -216,7 +216,7 @@ public class CarController : MonoBehaviour {
                 }
             }
             touchDown = false;
-            if (platform == (int)RuntimePlatform.OSXEditor | platform == (int)RuntimePlatform.WindowsEditor)
+            if (platform == RuntimePlatform.OSXEditor | platform == RuntimePlatform.WindowsEditor)
             {
                 ray = hcamera.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(ray, out hit))
@@ -293,7 +293,6 @@ public class CarController : MonoBehaviour {
             }
             else
             {
-                bool flag = false;
                 // The first pass handles only Began and Ended phases, so each pad toggle fires
                 // once per touch, whichever finger made it.
                 for (; i < count && !isGameOver; i++)
@@ -410,7 +409,7 @@ public class CarController : MonoBehaviour {
             
             // Throttle is ±0.6 times enginePower; a negative value drives the car backwards in
             // reverse gear.
-            power = power * enginePower * 1.0f;
+            power = power * enginePower;
         
             // Only colliders 0 and 1 steer; they are the front wheels, and 2 and 3 are the rear
             // drive wheels.
