@@ -12,10 +12,10 @@ public class Detection : MonoBehaviour {
 	}
 	private bool status;
 	void Update () {
-		Vector3 fwd=transform.TransformDirection(Vector3.up) ;
+		Vector3 up=transform.TransformDirection(Vector3.up) ;
 		
 		// The ray is cast along the body's local down axis and reaches at most 20 units.
-		if(Physics.Raycast(transform.position, -fwd, out hit, 20) )
+		if(Physics.Raycast(transform.position, -up, out hit, 20) )
 		{
 			// The status flag makes the parking snap and the animation run only once.
 			if(hit.collider.name=="Parking" && !status)
@@ -24,9 +24,7 @@ public class Detection : MonoBehaviour {
 				myman.animation.Play("Take 001");
 				
                 // The car is snapped fully, position and rotation, onto the parking reference.
-                transform.position = new Vector3(parkingRef.transform.position.x,
-                    parkingRef.transform.position.y,
-                    parkingRef.transform.position.z);
+                transform.position = parkingRef.transform.position;
                 transform.rotation = parkingRef.transform.rotation;
 				Arrow.SetActive(false);
 				status=true;

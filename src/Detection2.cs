@@ -17,11 +17,11 @@ public class Detection2 : MonoBehaviour {
 	}
 	
 	void Update () {
-		Vector3 fwd=transform.TransformDirection(Vector3.up) ;
-		Debug.DrawRay(transform.position,-fwd,Color.red);
+		Vector3 up=transform.TransformDirection(Vector3.up) ;
+		Debug.DrawRay(transform.position,-up,Color.red);
 		// The downward probe reaches 40 units; it logs every hit name every frame while anything
 		// is under the car.
-		if(Physics.Raycast(transform.position, -fwd, out hit, 40) )
+		if(Physics.Raycast(transform.position, -up, out hit, 40) )
 		{
 			Debug.Log(hit.collider.name);
 			// Only the x and z of the reference are used, so the car keeps its own height when
