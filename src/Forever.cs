@@ -2,18 +2,18 @@ using UnityEngine;
 		
 public class Forever : MonoBehaviour 
 {
-	public static Forever newf;
+	public static Forever instance;
 	void Awake()
 	{
 		// The first instance persists across scene loads; any copy made by reloading a scene
 		// destroys itself.
-		if (newf) 
+		if (instance) 
 		{
 		Destroy(gameObject);
 		} 
 		else
 		{
-		newf = this;
+		instance = this;
 		DontDestroyOnLoad(transform.gameObject);
 		}	
 	}

@@ -69,13 +69,13 @@ public class GameDialogs : MonoBehaviour {
             if (PlayerPrefs.GetInt("LevelOpen") < Application.loadedLevel)
                 PlayerPrefs.SetInt("LevelOpen",Application.loadedLevel);
 
-            int c = PlayerPrefs.GetInt("Cash");
+            int cash = PlayerPrefs.GetInt("Cash");
             // Cash is raised to a floor of (scene − 2) × 1000 and never lowered: in scene 5 it
             // becomes at least 3000.
-            int a = (Application.loadedLevel-2) * 1000;
-            if (c < a)
+            int floor = (Application.loadedLevel-2) * 1000;
+            if (cash < floor)
             {
-                PlayerPrefs.SetInt("Cash",(Application.loadedLevel-2) * 1000);
+                PlayerPrefs.SetInt("Cash",floor);
             }
         }
     }
@@ -101,12 +101,12 @@ public class GameDialogs : MonoBehaviour {
 			
 		}
 	}
-	public void Dia_Paused(bool a)
+	public void Dia_Paused(bool show)
 	{
         if (!diaCalled)
         {
-            paused.SetActive(a);
-            allBG.SetActive(a);
+            paused.SetActive(show);
+            allBG.SetActive(show);
             // If the joystick was showing, it is hidden and remembered so Btn_Resume can bring it
             // back; in that case the pads are left as they are.
             if(joystickpad.activeSelf)
@@ -115,7 +115,7 @@ public class GameDialogs : MonoBehaviour {
                 joystickstatus = true;
             }
             else
-            DisableVehControls(!a);
+            DisableVehControls(!show);
         }
     }
     public void Dia_GameOver()
@@ -142,11 +142,11 @@ public class GameDialogs : MonoBehaviour {
          joystickpad.SetActive(false);
 		ShowAdd ();
     }
-    public void DisableVehControls(bool a)
+    public void DisableVehControls(bool active)
     {
-        gearpad.SetActive(a); 
-        breakpad.SetActive(a);
-        racepad.SetActive(a);   
+        gearpad.SetActive(active); 
+        breakpad.SetActive(active);
+        racepad.SetActive(active);   
         // Unless Rotation.stopsteer is set, the pads are always hidden, whatever value is passed
         // in.
         if(!(Rotation.stopsteer)){

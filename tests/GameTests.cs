@@ -344,7 +344,7 @@ public class GameTests {
 		Press(Level.current, "Btn_Next");
 		Level.Frames(1);
 		Assert.True(first);
-		Assert.Same(first, Forever.newf.gameObject);
+		Assert.Same(first, Forever.instance.gameObject);
 		Assert.False(Level.current.forever);
 	}
 
